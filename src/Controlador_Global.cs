@@ -72,6 +72,7 @@ public class Controlador_Global : MonoBehaviour
             }
         }
         PlayerPrefs.SetInt("Ganador", i);
+        PlayerPrefs.SetInt("Puntaje", bases[i].GetComponent<BaseController>().count);
         SceneManager.LoadScene("FinPartida");
     }
 
@@ -125,6 +126,7 @@ public class Controlador_Global : MonoBehaviour
     public void terminarPartida()
     {
         PlayerPrefs.SetInt("Ganador", buscarGanador());
+        PlayerPrefs.SetInt("Puntaje", bases[PlayerPrefs.GetInt("Ganador")].GetComponent<BaseController>().count);
         SceneManager.LoadScene("FinPartida");
     }
     public int buscarGanador()

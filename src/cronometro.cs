@@ -27,7 +27,7 @@ public class cronometro : MonoBehaviour
 
     public void pausar()
     {
-        tiempoGuardado = tiempoTranscurrido;
+        tiempoGuardado = tiempoRestante;
         correr = false;
     }
 
