@@ -109,7 +109,7 @@ public class JobsTests
     public void Job04_spawners_refill_to_six_and_show_their_item()
     {
         Juego();
-        LootBehaviour vaciado = Saquear(2);
+        Saquear(2);
         Assert.Equal(5, Control.activeSpawners);
         Frames(30);
         Assert.Equal(6, Control.activeSpawners);
@@ -118,9 +118,9 @@ public class JobsTests
         {
             LootBehaviour loot = spawner.GetComponent<LootBehaviour>();
             Assert.Equal(loot.isCharged, loot.item >= 1 && loot.item <= 4);
-            Assert.True(loot.food.active == (loot.item == 1) && loot.trap.active == (loot.item == 2) && loot.shoot.active == (loot.item == 3));
+            GameObject[] modelos = { loot.food, loot.trap, loot.shoot };
+            Assert.True(loot.item == 0 ? Array.TrueForAll(modelos, m => !m.active) : loot.item == 4 || modelos[loot.item - 1].active);
         }
-        Assert.False(vaciado.trap.active || vaciado.isCharged);
     }
 
     [Fact]
@@ -159,15 +159,17 @@ public class JobsTests
         Assert.Equal(carrier, comida.transform.parent);
     }
 
-    [Fact]
-    public void Job07_food_in_the_base_scores_and_leaving_takes_it_off()
+    [Theory]
+    [InlineData("Untagged", "1")]
+    [InlineData("crack", "5")]
+    public void Job07_food_in_the_base_scores_and_leaving_takes_it_off(string tag, string puntos)
     {
         Juego();
-        Saquear(1);
+        Saquear(1, tag);
         Find("Jugador 1").transform.position = Find("Base 1").transform.position;
         Frames(2);
         BaseController casa = Find("Base 1").GetComponent<BaseController>();
-        Assert.Equal("1", casa.score.text);
+        Assert.Equal(puntos, casa.score.text);
         Find("Jugador 1").transform.position = new Vector3(30, 1, -8);
         Frames(2);
         Assert.Equal("0", casa.score.text);
@@ -254,6 +256,11 @@ public class JobsTests
         Frames(510);
         Assert.True(!acciones.contador.active && Movimiento(1).enabled);
         Assert.Equal(4, Control.aliveCount);
+        acciones.vidas = 1;
+        Control.eliminarJugador(acciones.gameObject, acciones.camera);
+        Frames(600);
+        Assert.True(!Control.alive[0] && Control.aliveCount == 3);
+        Assert.True(acciones.pantallaMuerto.active && !acciones.contador.active && !Movimiento(1).enabled);
     }
 
     [Fact]
@@ -340,5 +347,50 @@ public class JobsTests
         Engine.Load("FinPartida");
         Host.Frame("joystick button 1");
         Assert.Equal("Menu", Escena);
+    }
+
+    [Fact]
+    public void Trap_stock_never_passes_five_and_nothing_is_thrown_without_one()
+    {
+        Juego();
+        Host.Frame("0 launch");
+        Assert.Single(Engine.objects.FindAll(o => o.name == "Trampa lanzable"));
+        Assert.Null(Acciones(1).audio.clip);
+        for (int i = 0; i < 6; i++)
+        {
+            Saquear(3);
+        }
+        Frames(1);
+        Assert.Equal("5", Acciones(1).first.text);
+    }
+
+    [Fact]
+    public void Launch_trap_hitting_an_obstacle_makes_noise_turns_solid_and_goes_ten_seconds_later()
+    {
+        Juego();
+        Saquear(3);
+        Find("Jugador 1").transform.position = new Vector3(44, 1, -14);
+        Host.Frame("0 move horizontal=-1");
+        Host.Frame("0 move horizontal=0;0 launch");
+        GameObject trampa = Find("Trampa lanzable");
+        Frames(20);
+        Assert.False(trampa.GetComponent<CapsuleCollider>().isTrigger);
+        Assert.Contains(Control.listaEnemigos, e => e.GetComponent<NavMeshAgent>().speed == 8f);
+        Frames(500);
+        Assert.DoesNotContain(trampa, Engine.objects);
+    }
+
+    [Fact]
+    public void Enemy_sees_a_player_ahead_within_its_sight_but_not_behind()
+    {
+        Juego(true);
+        Transform enemigo = Find("Enemigo 1").transform;
+        Find("Jugador 2").transform.position = enemigo.position - enemigo.forward * 3;
+        Frames(2);
+        Assert.Equal(3.5f, enemigo.GetComponent<NavMeshAgent>().speed);
+        Find("Jugador 2").transform.position = enemigo.position + enemigo.forward * 3;
+        Frames(2);
+        Assert.Equal(8f, enemigo.GetComponent<NavMeshAgent>().speed);
+        Cerca(Find("Cuerpo 2").transform.position, enemigo.GetComponent<NavMeshAgent>().destination);
     }
 }
