@@ -44,16 +44,15 @@ public class JobsTests
         Control.listaEnemigos.ForEach(e => e.SetActive(enemigos));
     }
 
-    // Player 1 stands in a charged spawner, set to that item, and presses "put"
-    private static LootBehaviour Saquear(int item, string tag = "Untagged")
+    // Player n stands in a charged spawner, set to that item, and presses "put"
+    private static void Saquear(int item, string tag = "Untagged", int n = 1)
     {
         LootBehaviour loot = Control.spawners.Find(s => s.GetComponent<LootBehaviour>().isCharged).GetComponent<LootBehaviour>();
         loot.item = item;
         loot.food.tag = tag;
-        Find("Jugador 1").transform.position = loot.transform.position;
+        Find("Jugador " + n).transform.position = loot.transform.position;
         Frames(2);
-        Host.Frame("0 put");
-        return loot;
+        Host.Frame(n - 1 + " put");
     }
 
     [Fact]
@@ -200,20 +199,21 @@ public class JobsTests
     public void Job09_launch_trap_flies_along_the_facing_and_stops_the_player_it_hits()
     {
         Juego();
-        Saquear(3);
-        Find("Jugador 1").transform.position = new Vector3(0, 1, 20);
-        Find("Jugador 2").transform.position = new Vector3(6, 1, 20);
-        Host.Frame("0 move horizontal=1");
-        Host.Frame("0 move horizontal=0;0 launch");
+        Saquear(1);
+        Saquear(3, "Untagged", 2);
+        Find("Jugador 2").transform.position = new Vector3(0, 1, 20);
+        Find("Jugador 1").transform.position = new Vector3(6, 1, 20);
+        Host.Frame("1 move horizontal=1");
+        Host.Frame("1 move horizontal=0;1 launch");
         GameObject trampa = Find("Trampa lanzable");
-        Assert.Equal("lata", Acciones(1).audio.clip.name);
+        Assert.Equal("lata", Acciones(2).audio.clip.name);
         Cerca(new Vector3(20, 0, 0), trampa.GetComponent<Rigidbody>().velocity);
-        Frames(6);
-        Assert.Equal(10f, Movimiento(2).velocity);
-        Frames(1);
-        Assert.Equal(0f, Movimiento(2).velocity);
+        Frames(100);
+        Assert.Equal(0f, Movimiento(1).velocity);
         Assert.Contains(Control.listaEnemigos, e => e.GetComponent<NavMeshAgent>().speed == 8f);
-        Assert.Equal("0", Acciones(1).first.text);
+        Frames(60);
+        Assert.NotEqual(0f, Movimiento(1).velocity);
+        Assert.Equal("0", Acciones(2).first.text);
     }
 
     [Fact]
@@ -335,13 +335,13 @@ public class JobsTests
     [Fact]
     public void Job16_end_screen_shows_winner_and_score_then_returns_to_the_menu()
     {
-        PlayerPrefs.SetInt("Ganador", 1);
-        PlayerPrefs.SetInt("Puntaje", 7);
+        PlayerPrefs.SetInt("Ganador", 2);
+        PlayerPrefs.SetInt("Puntaje", 9);
         Engine.Load("FinPartida");
         Frames(1);
-        Assert.Equal("Gana: 1", Find("Ganador").GetComponent<Text>().text);
-        Assert.Equal("Puntaje: 7", Find("Puntaje").GetComponent<Text>().text);
-        Assert.True(Find("Figura 2").active && !Find("Figura 1").active);
+        Assert.Equal("Gana: 2", Find("Ganador").GetComponent<Text>().text);
+        Assert.Equal("Puntaje: 9", Find("Puntaje").GetComponent<Text>().text);
+        Assert.True(Find("Figura 3").active && !Find("Figura 1").active);
         Frames(252);
         Assert.Equal("Menu", Escena);
         Engine.Load("FinPartida");
@@ -356,12 +356,12 @@ public class JobsTests
         Host.Frame("0 launch");
         Assert.Single(Engine.objects.FindAll(o => o.name == "Trampa lanzable"));
         Assert.Null(Acciones(1).audio.clip);
-        for (int i = 0; i < 6; i++)
+        for (int i = 0; i < 12; i++)
         {
-            Saquear(3);
+            Saquear(2 + i % 2);
         }
         Frames(1);
-        Assert.Equal("5", Acciones(1).first.text);
+        Assert.True(Acciones(1).first.text == "5" && Acciones(1).second.text == "5");
     }
 
     [Fact]
