@@ -72,7 +72,8 @@ public static class Host
         {
             foreach (GameObject objeto in Engine.objects.FindAll(o => o.activeInHierarchy))
             {
-                Console.WriteLine(objeto.name + " " + objeto.transform.position + " " + objeto.GetComponent<Text>()?.text);
+                Text texto = objeto.GetComponent<Text>();
+                Console.WriteLine(objeto.name + " " + objeto.transform.position + (texto == null ? "" : " " + texto.text));
             }
         }
     }

@@ -1,7 +1,6 @@
 // One test for each job of ../shared/JOBS.md, then the rules they rest on: each played through the scenes
 // that example/ builds, fed one line a frame as the example feeds them.
 using System;
-using Rewired;
 using UnityEngine;
 using UnityEngine.AI;
 using UnityEngine.SceneManagement;
