@@ -34,7 +34,7 @@ namespace UnityEngine
     {
         public string tag = "Untagged";
         public int layer;
-        public readonly List<Component> components = new List<Component>();
+        internal readonly List<Component> components = new List<Component>();
         public readonly Transform transform;
         private bool activo = true;
 
