@@ -211,8 +211,9 @@ public static class Host
         GameObject cuerpo = Nuevo("Cuerpo" + n, contenedor, 0, 0, 0, 10);
         cuerpo.tag = "Jugador";
         cuerpo.AddComponent<CapsuleCollider>();
-        cuerpo.AddComponent<SphereCollider>().isTrigger = true;
-        cuerpo.GetComponent<SphereCollider>().radius = 1;
+        SphereCollider alcance = cuerpo.AddComponent<SphereCollider>();
+        alcance.isTrigger = true;
+        alcance.radius = 1;
         contenedor.AddComponent<CharacterController>();
         PlayerMovement movimiento = contenedor.AddComponent<PlayerMovement>();
         movimiento.playerId = id;
