@@ -119,6 +119,10 @@ public class JobsTests
             GameObject[] modelos = { loot.food, loot.trap, loot.shoot };
             Assert.True(loot.item == 0 ? Array.TrueForAll(modelos, m => !m.active) : loot.item == 4 || modelos[loot.item - 1].active);
         }
+        Find("Jugador 1").transform.position = Control.spawners.Find(s => !s.GetComponent<LootBehaviour>().isCharged).transform.position;
+        Frames(2);
+        Host.Frame("0 put");
+        Assert.Equal(6, Control.activeSpawners);
     }
 
     [Fact]
@@ -155,6 +159,16 @@ public class JobsTests
         Assert.Equal(10f, Movimiento(1).velocity);
         Frames(15, "0 move horizontal=1");
         Assert.Equal(carrier, comida.transform.parent);
+        // picked up again within 0.15 s of a throw, thrown again, then dead within 0.15 s
+        Host.Frame("0 release;0 move horizontal=0");
+        Find("Jugador 1").transform.position = comida.transform.position;
+        Frames(3);
+        Assert.Equal(carrier, comida.transform.parent);
+        Frames(10);
+        Host.Frame("0 release");
+        Control.eliminarJugador(Acciones(1).gameObject, Acciones(1).camera);
+        Frames(10);
+        Assert.Equal(0, carrier.GetChildCount());
     }
 
     [Theory]
@@ -188,7 +202,7 @@ public class JobsTests
         Assert.Equal("0", Acciones(1).second.text);
         Assert.Equal(10f, Movimiento(1).velocity);
         Find("Jugador 2").transform.position = trampa.transform.position;
-        Frames(1);
+        Frames(100);
         Assert.Equal(0f, Movimiento(2).velocity);
         Assert.DoesNotContain(trampa, Engine.objects);
         Assert.Contains(Control.listaEnemigos, e => e.GetComponent<NavMeshAgent>().destination.Equals(Find("Cuerpo 2").transform.position));
@@ -211,7 +225,7 @@ public class JobsTests
         Assert.Equal(0f, Movimiento(1).velocity);
         Assert.Contains(Control.listaEnemigos, e => e.GetComponent<NavMeshAgent>().speed == 8f);
         Frames(60);
-        Assert.NotEqual(0f, Movimiento(1).velocity);
+        Assert.Equal(5f, Movimiento(1).velocity);
         Assert.Equal("0", Acciones(2).first.text);
     }
 

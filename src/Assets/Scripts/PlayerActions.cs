@@ -217,7 +217,11 @@ public class PlayerActions : MonoBehaviour {
         // If you are not carrying food
         if (Carrier.transform.GetChildCount() == 0)
         {
-            GetComponentInParent<PlayerMovement>().velocity = 10f;
+            // Speed 0 is a trap's stop: waitTrap ends it
+            if (GetComponentInParent<PlayerMovement>().velocity != 0f)
+            {
+                GetComponentInParent<PlayerMovement>().velocity = 10f;
+            }
             carrying = false;
         }
 
@@ -373,8 +377,11 @@ public class PlayerActions : MonoBehaviour {
                         break;
                 }
                 other.gameObject.GetComponent<LootBehaviour>().item = 0;
+                if (other.gameObject.GetComponent<LootBehaviour>().isCharged)
+                {
+                    controladorGlobal.activeSpawners--;
+                }
                 other.gameObject.GetComponent<LootBehaviour>().isCharged = false;
-                controladorGlobal.activeSpawners--;
                 take = false;
             }
         }
@@ -509,16 +516,21 @@ public class PlayerActions : MonoBehaviour {
 
     IEnumerator wait(float time)
     {
+        // The food thrown: by now the player may hold another, or none after dying
+        GameObject thrown = food;
         yield return new WaitForSeconds(time);
-        food.gameObject.GetComponent<Rigidbody>().velocity = Vector3.zero;
-        food.gameObject.GetComponent<Rigidbody>().angularVelocity = Vector3.zero;
-        food = null;
+        thrown.gameObject.GetComponent<Rigidbody>().velocity = Vector3.zero;
+        thrown.gameObject.GetComponent<Rigidbody>().angularVelocity = Vector3.zero;
+        if (!carrying)
+        {
+            food = null;
+        }
     }
 
     IEnumerator waitTrap(float time)
     {
         Debug.Log("Entra2");
         yield return new WaitForSecondsRealtime(time);
-        GetComponentInParent<PlayerMovement>().velocity = 10f;
+        GetComponentInParent<PlayerMovement>().velocity = carrying ? 5f : 10f;
     }
 }
