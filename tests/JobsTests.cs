@@ -159,11 +159,17 @@ public class JobsTests
         Assert.Equal(10f, Movimiento(1).velocity);
         Frames(15, "0 move horizontal=1");
         Assert.Equal(carrier, comida.transform.parent);
-        // picked up again within 0.15 s of a throw, thrown again, then dead within 0.15 s
+        // other food held over the loose one is thrown, the loose one picked up within 0.15 s; then dead within 0.15 s
         Host.Frame("0 release;0 move horizontal=0");
+        Frames(10);
+        Saquear(1);
+        Frames(1);
+        GameObject otra = carrier.GetChild(0).gameObject;
         Find("Jugador 1").transform.position = comida.transform.position;
         Frames(3);
-        Assert.Equal(carrier, comida.transform.parent);
+        Host.Frame("0 release");
+        Frames(2);
+        Assert.True(carrier == comida.transform.parent && !otra.GetComponent<BoxCollider>().isTrigger);
         Frames(10);
         Host.Frame("0 release");
         Control.eliminarJugador(Acciones(1).gameObject, Acciones(1).camera);

@@ -339,7 +339,7 @@ public class PlayerActions : MonoBehaviour {
     /// <param name="other">The other object</param>
     void OnTriggerStay(Collider other)
     {
-        if (other.gameObject.layer == 11 && !touching)
+        if (other.gameObject.layer == 11 && !touching && !carrying)
         {
             touching = true;
             food = other.gameObject;
