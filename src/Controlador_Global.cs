@@ -51,7 +51,7 @@ public class Controlador_Global : MonoBehaviour
         }
     }
 
-    public void colorcarGranPremio()
+    public void colocarGranPremio()
     {
         int randomIndex = (int)((Random.value) * 3);
 

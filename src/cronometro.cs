@@ -85,7 +85,7 @@ public class cronometro : MonoBehaviour
         }
         if (tiempoRestante <= 140)
         {
-            controladorGlobal.colorcarGranPremio();
+            controladorGlobal.colocarGranPremio();
         }
 
 
